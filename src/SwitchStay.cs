@@ -1,0 +1,33 @@
+using UnityEngine;
+
+/// <summary>
+/// Stays pressed only while a Player or StageObject is inside the trigger. Leaving releases it.
+/// </summary>
+public class SwitchStay : SwitchOnce {
+    void OnTriggerExit(Collider coll) {
+        if (coll.tag.Equals ("Player") || coll.tag.Equals ("StageObject")) {
+            ActSwtichOff (coll.gameObject);
+        }
+    }
+
+    protected override void ActSwitchOn(GameObject go) {
+        if (!isSwitchOn) {
+            audio.Play ();
+            isSwitchOn = true;
+            spriteAnimator.SetBool ("SwitchOn", isSwitchOn);
+            switchSprite.renderer.sortingLayerName = "Default";
+        }
+    }
+
+    /// <summary>
+    /// Releasing moves the sprite back to the Object sorting layer.
+    /// </summary>
+    protected override void ActSwtichOff(GameObject go) {
+        if (isSwitchOn) {
+            audio.Play ();
+            isSwitchOn = false;
+            spriteAnimator.SetBool ("SwitchOn", isSwitchOn);
+            switchSprite.renderer.sortingLayerName = "Object";
+        }
+    }
+}
