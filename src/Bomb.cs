@@ -101,7 +101,7 @@ public class Bomb : StageObject {
 			if(Vector3.Distance(this.transform.position, monsterGO.transform.position) <= 1.5)
 			{
 				//닿은 몬스터에게 1의 피해를 줌
-				monsterGO.GetComponent<MonsterProperty>().DamageMonster(1);
+				monsterGO.GetComponent<Monster>().DamageMonster(1);
 			}
 		}
 	}

@@ -46,7 +46,7 @@ public class MonsterTrap : StageObject {
 	private void DieBlock(Collider coll)
 	{
 		objectSpriteAnimator.SetBool("Die", true);
-		coll.GetComponent<MonsterProperty>().monsterHP = 0;
+		coll.GetComponent<Monster>().monsterHP = 0;
 		// The 0.3 s delay lets the Die animation play. Until then, later stays repeat the kill.
 		Destroy(gameObject, 0.3f);
 	}
