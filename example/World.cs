@@ -90,7 +90,7 @@ public static class World
 		// Stage 2: a gold key on the floor and a key door in the wall before the end point.
 		Host.AddScene(2, "Stage2", () =>
 		{
-			Room(10, 5, 1, 2, 8, 2);
+			Room(12, 5, 1, 2, 8, 2);
 			for (int z = 1; z < 4; z++)
 				if (z != 2) Stage<Block>(6, z);
 			Stage<Door_NeedKey>(6, 2, layer: 9).keyTypeNum = (int)global::Item.ItemTypes.GoldKey;
