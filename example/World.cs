@@ -117,13 +117,18 @@ public static class World
 		Host.Prefab(hero, "Character/Character");
 	}
 
-	/// <summary>Loads the boot scene, then stage 2 through ADLoading, as the title screen would.</summary>
 	public static void Start()
 	{
 		Register();
+		Go(2);
+	}
+
+	/// <summary>Loads the boot scene, then the stage through ADLoading, as the title screen would.</summary>
+	public static void Go(int stage)
+	{
 		Application.LoadLevel(0);
 		Host.Step();
-		GameMgr.get.stageNum = 2;
+		GameMgr.get.stageNum = stage;
 		Application.LoadLevel("ADLoading");
 		WaitForStage();
 	}

@@ -21,6 +21,7 @@ public class TestMove : StageObject {
         }
         movePower = base.transform.position + moveDir;
         movePower = tHit.transform.position + (moveDir * -1.0f);
+        moving = true;
 
         if (Vector3.Distance(base.transform.position, tHit.transform.position) < 1.0f) {
             movePower = base.transform.position;
