@@ -120,7 +120,7 @@ public class CharControll : MonoBehaviour {
 		PlayHUD.get.HealthUI(maxHP, characterHP);
 			
 		//StageMgr에서 키보드 이동 함수를 canMove 함수를 통해 받아 멈추지 않으면
-		if (stageStop == false) {
+		if (stageStop == false && controlEnable) {
 			// Distance covered per step. For example, speed 6 at a 0.02 step gives 0.12 units, so
 			// a one-tile move takes about 9 steps.
 			float moveby = speed * Time.deltaTime;

@@ -32,13 +32,13 @@ public class RotateTrap : Door
 	// 화염이 돌아가는 방향에 따른 화면상 위치를 조정
 	protected override void Update()
 	{
-		SwitchOnCounting();
 		SpriteRotateZero(doorSprite);
 		SpriteRotateZero(doorSprite2);
 		foreach(SpriteRenderer sp in trapFires)
 		{
 			SpriteRotateZero(sp.transform);
 		}
+		SwitchOnCounting();
 	}
 	
 	// Sprite의 화면 상의 두께를 조정함

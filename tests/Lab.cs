@@ -73,4 +73,26 @@ public static class Lab
 		launcher.DirectionBullet = wall;
 		return launcher;
 	}
+
+	public static MoveTile Tile(MoveTile.NodeType type, float x0, float z0, float x1, float z1, params GameObject[] switchs)
+	{
+		GameObject g = World.Obj("MovingTile", x0, z0, "Tile", 11, trigger: true, body: true);
+		World.Child(g, "Sprite", true);
+		MoveTile tile = g.AddComponent<MoveTile>();
+		tile.ThisNodeType = type;
+		tile.tileMoveSpeed = 2;
+		tile.switchs = switchs;
+		foreach (Vector3 p in new[] { new Vector3(x0, 0, z0), new Vector3(x1, 0, z1) })
+		{
+			Transform node = new GameObject("Node").transform;
+			node.position = p;
+			tile.moveNodes.Add(node);
+		}
+		return tile;
+	}
+
+	public static BlankObj Hole(float x, float z)
+	{
+		return World.Obj("Hole", x, z, trigger: true).AddComponent<BlankObj>();
+	}
 }
