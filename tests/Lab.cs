@@ -14,6 +14,13 @@ public static class Lab
 
 	public static T Get<T>(string name) where T : class { return GameObject.Find(name).GetComponent<T>(); }
 
+	public static Animator Anim(Component c) { return c.transform.Find("Sprite").GetComponent<Animator>(); }
+
+	public static void Until(Func<bool> done, int frames = 500)
+	{
+		for (int i = 0; i < frames && !done(); i++) Host.Step();
+	}
+
 	public static GameObject Prefab(GameObject g) { return Host.Prefab(g); }
 
 	public static GameObject Heart()

@@ -6,11 +6,6 @@ public class ObjectTests
 {
 	static Vector3 At(string name) { return GameObject.Find(name).transform.position; }
 
-	static void Until(System.Func<bool> done, int frames = 500)
-	{
-		for (int i = 0; i < frames && !done(); i++) Host.Step();
-	}
-
 	[Fact]
 	public void PushMovesABlockOneFreeCell()
 	{
@@ -30,7 +25,7 @@ public class ObjectTests
 	{
 		Lab.Open(() => World.Stage<TestMove>(3, 1, true));
 		World.Play("Rr");
-		Until(() => !Lab.Get<TestMove>("TestMove").moving);
+		Lab.Until(() => !Lab.Get<TestMove>("TestMove").moving);
 		Assert.Equal(new Vector3(7, 0, 1), At("TestMove"));
 	}
 
@@ -92,18 +87,18 @@ public class ObjectTests
 		});
 		Bomb first = Lab.Get<Bomb>("Bomb");
 		World.Play("Rr");
-		Assert.True(first.bombReady && first.transform.Find("Sprite").GetComponent<Animator>().GetBool("BombReady"));
+		Assert.True(first.bombReady && Lab.Anim(first).GetBool("BombReady"));
 		Assert.False(World.Hero.isFire);
 		World.Play("r");
-		Until(() => first == null);
+		Lab.Until(() => first == null);
 		Assert.Equal(new Vector3(3, 0, 1), first.transform.position);
 		Assert.NotNull(GameObject.Find("Flame(Clone)"));
 		Assert.Null(GameObject.Find("DamagedBlock"));
 		Assert.Equal(new Vector3(4, 0, 2), At("Heart(Clone)"));
 		Assert.Equal(2, World.Hero.characterHP);
 		Assert.Equal(0, monster.monsterHP);
-		Assert.True(GameObject.Find("Kity").transform.Find("Sprite").GetComponent<Animator>().GetBool("Dead"));
-		Assert.True(GameObject.Find("Bomb2").transform.Find("Sprite").GetComponent<Animator>().GetBool("BombReady"));
+		Assert.True(Lab.Anim(GameObject.Find("Kity").transform).GetBool("Dead"));
+		Assert.True(Lab.Anim(GameObject.Find("Bomb2").transform).GetBool("BombReady"));
 		World.Play("WW");
 		Assert.Null(GameObject.Find("Bomb2"));
 		Assert.Null(GameObject.Find("Flame(Clone)"));
@@ -117,7 +112,7 @@ public class ObjectTests
 		Lab.Open(() => World.Stage<TreasureBox>(3, 1).dropItem = (GameObject)Resources.Load("Background/Item/GoldKey"));
 		World.Play("Rr");
 		TreasureBox box = Lab.Get<TreasureBox>("TreasureBox");
-		Assert.True(box.transform.Find("Sprite").GetComponent<Animator>().GetBool("OpenBox"));
+		Assert.True(Lab.Anim(box).GetBool("OpenBox"));
 		Assert.False(box.collider.enabled);
 		Assert.Equal(new Vector3(3, 0, 1), At("GoldKey(Clone)"));
 		World.Play("W");
@@ -188,13 +183,13 @@ public class ObjectTests
 			monster.dropItem = Lab.Heart();
 		});
 		World.Play("R");
-		Until(() => monster.dead);
+		Lab.Until(() => monster.dead);
 		Assert.Equal(4f, monster.GetComponent<NavMeshAgent>().speed);
 		Assert.Equal(2, World.Hero.characterHP);
 		Assert.InRange(World.Hero.transform.position.x, 1.1f, 1.3f);
 		Assert.NotNull(GameObject.Find("Heart(Clone)"));
 		Host.Step();
-		Assert.True(monster.transform.Find("Sprite").GetComponent<Animator>().GetBool("Dead"));
+		Assert.True(Lab.Anim(monster).GetBool("Dead"));
 		World.Play("W");
 		Assert.Null(GameObject.FindGameObjectWithTag("Monster"));
 	}
@@ -212,11 +207,11 @@ public class ObjectTests
 		});
 		MonsterTrap trap = Lab.Get<MonsterTrap>("MonsterTrap");
 		World.Play("Rr");
-		Until(() => trap.collider.isTrigger);
+		Lab.Until(() => trap.collider.isTrigger);
 		Assert.Equal(new Vector3(4, 0, 1), trap.transform.position);
-		Until(() => monster.dead);
+		Lab.Until(() => monster.dead);
 		Assert.Equal(0, monster.monsterHP);
-		Assert.True(trap.transform.Find("Sprite").GetComponent<Animator>().GetBool("Die"));
+		Assert.True(Lab.Anim(trap).GetBool("Die"));
 		World.Play("W");
 		Assert.Null(GameObject.Find("MonsterTrap"));
 		Assert.Null(GameObject.FindGameObjectWithTag("Monster"));

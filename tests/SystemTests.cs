@@ -4,13 +4,6 @@ using Xunit;
 // Stage objects II: switches, doors, traps, tiles, belts, the grid and depth, on the lab stage.
 public class SystemTests
 {
-	static Animator Anim(Component c) { return c.transform.Find("Sprite").GetComponent<Animator>(); }
-
-	static void Until(System.Func<bool> done, int frames = 500)
-	{
-		for (int i = 0; i < frames && !done(); i++) Host.Step();
-	}
-
 	[Fact]
 	public void SwitchesLatchReleaseOrFollowTheirMonster()
 	{
@@ -29,15 +22,15 @@ public class SystemTests
 		SwitchMon mon = monster.GetComponent<SwitchMon>();
 		World.Play("RR");
 		Assert.True(once.isSwitchOn && stay.isSwitchOn && once.audio.isPlaying);
-		Assert.True(Anim(once).GetBool("SwitchOn"));
+		Assert.True(Lab.Anim(once).GetBool("SwitchOn"));
 		Assert.Equal("Default", once.transform.Find("Sprite").renderer.sortingLayerName);
 		World.Play("R");
 		Assert.True(once.isSwitchOn);
-		Assert.False(stay.isSwitchOn || Anim(stay).GetBool("SwitchOn"));
+		Assert.False(stay.isSwitchOn || Lab.Anim(stay).GetBool("SwitchOn"));
 		Assert.Equal("Object", stay.transform.Find("Sprite").renderer.sortingLayerName);
 		Assert.False(mon.isSwitchOn);
 		World.Play("u");
-		Until(() => monster.monsterHP == 0, 200);
+		Lab.Until(() => monster.monsterHP == 0, 200);
 		Assert.False(mon.isSwitchOn);
 		monster.DamageMonster(1);
 		Host.Step(2);
@@ -67,11 +60,11 @@ public class SystemTests
 			World.Stage<Door_KillMonster>(6, 2, layer: 9).switchs = new[] { monster.gameObject };
 		});
 		Door shut = Lab.Get<Door>("Door"), inv = Lab.Get<Door>("Inverse"), none = Lab.Get<Door>("None"), kill = Lab.Get<Door>("Door_KillMonster");
-		Assert.True(shut.gameObject.layer == 9 && !shut.collider.isTrigger && !Anim(shut).GetBool("DoorOpen"));
-		Assert.True(inv.doorOpen && inv.collider.isTrigger && Anim(inv).GetBool("DoorOpen"));
+		Assert.True(shut.gameObject.layer == 9 && !shut.collider.isTrigger && !Lab.Anim(shut).GetBool("DoorOpen"));
+		Assert.True(inv.doorOpen && inv.collider.isTrigger && Lab.Anim(inv).GetBool("DoorOpen"));
 		Assert.Equal(9, inv.gameObject.layer);
 		World.Play("R");
-		Assert.True(shut.gameObject.layer == 11 && shut.collider.isTrigger && Anim(shut).GetBool("DoorOpen"));
+		Assert.True(shut.gameObject.layer == 11 && shut.collider.isTrigger && Lab.Anim(shut).GetBool("DoorOpen"));
 		Assert.True(!inv.doorOpen && !inv.collider.isTrigger && inv.gameObject.layer == 11);
 		Assert.True(!none.doorOpen && none.gameObject.layer == 9);
 		World.Play("R");
@@ -106,9 +99,9 @@ public class SystemTests
 		});
 		Trap trap = Lab.Get<Trap>("SwitchTrap");
 		CharControll hero = World.Hero;
-		Assert.True(trap.collider.enabled && !Anim(trap).GetBool("SwitchOff"));
+		Assert.True(trap.collider.enabled && !Lab.Anim(trap).GetBool("SwitchOff"));
 		World.Play("RR");
-		Assert.True(!trap.collider.enabled && Anim(trap).GetBool("SwitchOff"));
+		Assert.True(!trap.collider.enabled && Lab.Anim(trap).GetBool("SwitchOff"));
 		Assert.Equal(3, hero.characterHP);
 		var hits = new System.Collections.Generic.List<int>();
 		for (int i = 0; i < 100; i++)
@@ -143,7 +136,7 @@ public class SystemTests
 		Host.Step(25);
 		Assert.Equal((before + 45) % 360, pivot.localEulerAngles.y, 1);
 		World.Play("RRU");
-		Until(() => World.Hero.characterHP < 3, 250);
+		Lab.Until(() => World.Hero.characterHP < 3, 250);
 		Assert.Equal(2, World.Hero.characterHP);
 		World.Play("DLLU");
 		Host.Step(100);
@@ -192,7 +185,7 @@ public class SystemTests
 		Assert.Equal(9, GameObject.Find("Hole").layer);
 		Assert.Equal(stopped.position, GameObject.Find("MoveAbleBlock").transform.position);
 		World.Play("L");
-		Until(() => stopped.position.z == Mathf.Round(stopped.position.z));
+		Lab.Until(() => stopped.position.z == Mathf.Round(stopped.position.z));
 		Host.Step();
 		Assert.Equal(stopped.position, new Vector3(6, 0, Mathf.Round(stopped.position.z)));
 	}
@@ -211,7 +204,7 @@ public class SystemTests
 		World.Play("U");
 		Assert.Equal(new Vector3(1, 0, 1), hero.transform.position);
 		World.Play("R");
-		Until(() => tile.position.x > 4.7f);
+		Lab.Until(() => tile.position.x > 4.7f);
 		Assert.Same(tile, hero.transform.parent);
 		Assert.False(hero.GetComponent<Rigidbody>().useGravity);
 		Assert.Equal(tile.position, hero.transform.position);
@@ -238,7 +231,7 @@ public class SystemTests
 		Assert.True(tile.collider.enabled);
 		Host.Step(30);
 		Assert.False(tile.collider.enabled);
-		Assert.True(Anim(tile).GetBool("OnPlayer"));
+		Assert.True(Lab.Anim(tile).GetBool("OnPlayer"));
 	}
 
 	[Fact]
@@ -254,14 +247,14 @@ public class SystemTests
 		});
 		CharControll hero = World.Hero;
 		Host.held.Add(KeyCode.RightArrow);
-		Until(() => !hero.controlEnable);
+		Lab.Until(() => !hero.controlEnable);
 		Host.held.Clear();
 		Host.held.Add(KeyCode.UpArrow);
-		Until(() => hero.controlEnable);
+		Lab.Until(() => hero.controlEnable);
 		Assert.Equal(new Vector3(3, 0, 1), hero.transform.position);
 		Assert.Equal(new Vector3(3, 0, 4), GameObject.Find("MoveAbleBlock").transform.position);
 		Assert.Equal(new Vector3(5, 0, 3), GameObject.Find("Resting").transform.position);
-		Assert.Equal(0, Anim(GameObject.Find("Belt5").transform).speed);
+		Assert.Equal(0, Lab.Anim(GameObject.Find("Belt5").transform).speed);
 	}
 
 	static MovingBelt Belt(float x, float z, MovingBelt.MoveDirection direction)

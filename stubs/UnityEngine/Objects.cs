@@ -171,14 +171,12 @@ namespace UnityEngine
 		public Transform Find(string n) { return children.FirstOrDefault(c => c.name == n && !c.destroyed); }
 		public Transform FindChild(string n) { return Find(n); }
 		public Transform GetChild(int i) { return children[i]; }
-		public int childCount { get { return children.Count; } }
 		public void Rotate(Vector3 axis, float angle) { localRotation = localRotation * Quaternion.AngleAxis(angle, axis); }
 		public void Translate(Vector3 v) { position = position + rotation * v; }
 	}
 
 	public class Renderer : Component
 	{
-		public bool enabled = true;
 		public int sortingOrder;
 		public string sortingLayerName = "Default";
 	}
