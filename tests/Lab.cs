@@ -47,6 +47,15 @@ public static class Lab
 		return g.AddComponent<Monster>();
 	}
 
+	/// <summary>A monster that stands on its cell and never chases.</summary>
+	public static Monster Guard(float x, float z)
+	{
+		Monster monster = Monster(x, z, 0);
+		monster.romingDistance = 0;
+		monster.monsterSight = 2;
+		return monster;
+	}
+
 	public static ChildObject Kity(float x, float z)
 	{
 		GameObject g = World.Obj("Kity", x, z, "Kity", 11, trigger: true);

@@ -38,9 +38,7 @@ public class ObjectTests
 			World.Stage<IceBlock>(3, 1, true).name = "Ice1";
 			World.Stage<IceBlock>(3, 2, true).name = "Ice2";
 			World.Stage<Block>(4, 2);
-			monster = Lab.Monster(5, 1, 0);
-			monster.romingDistance = 0;
-			monster.monsterSight = 2;
+			monster = Lab.Guard(5, 1);
 		});
 		World.Play("RrWWWWWUrW");
 		Assert.Equal(new Vector3(7, 0, 1), At("Ice1"));
@@ -80,9 +78,7 @@ public class ObjectTests
 			second.boomTime = 1;
 			second.explosionObject = flame;
 			World.Stage<DamagedBlock>(4, 2).dropItem = Lab.Heart();
-			monster = Lab.Monster(2, 2, 0);
-			monster.romingDistance = 0;
-			monster.monsterSight = 2;
+			monster = Lab.Guard(2, 2);
 			Lab.Kity(3, 2);
 		});
 		Bomb first = Lab.Get<Bomb>("Bomb");
@@ -247,9 +243,7 @@ public class ObjectTests
 			SpawnArrow held = Lab.Launcher("Arrow3", 1, 4, SpawnArrow.WallDir.Left);
 			held.switchs = new[] { Lab.Switch<SwitchOnce>(7, 4).gameObject };
 			World.Stage<MoveAbleBlock>(7, 4, true);
-			Monster monster = Lab.Monster(3, 3, 0);
-			monster.romingDistance = 0;
-			monster.monsterSight = 2;
+			Monster monster = Lab.Guard(3, 3);
 		});
 		float farthest = 0;
 		for (int i = 0; i < 60; i++)

@@ -12,9 +12,7 @@ public class SystemTests
 		{
 			Lab.Switch<SwitchOnce>(2, 1).name = "Once";
 			Lab.Switch<SwitchStay>(3, 1).name = "Stay";
-			monster = Lab.Monster(5, 3, 0);
-			monster.romingDistance = 0;
-			monster.monsterSight = 2;
+			monster = Lab.Guard(5, 3);
 			monster.gameObject.AddComponent<SwitchMon>();
 			World.Stage<MoveAbleBlock>(5, 2, true);
 		});
@@ -54,9 +52,7 @@ public class SystemTests
 			inverse.switchs = new[] { sw };
 			inverse.inverseSwitch = true;
 			World.Stage<Door>(3, 4, layer: 9).name = "None";
-			monster = Lab.Monster(6, 3, 0);
-			monster.romingDistance = 0;
-			monster.monsterSight = 2;
+			monster = Lab.Guard(6, 3);
 			World.Stage<Door_KillMonster>(6, 2, layer: 9).switchs = new[] { monster.gameObject };
 		});
 		Door shut = Lab.Get<Door>("Door"), inv = Lab.Get<Door>("Inverse"), none = Lab.Get<Door>("None"), kill = Lab.Get<Door>("Door_KillMonster");

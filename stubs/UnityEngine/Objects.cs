@@ -29,7 +29,7 @@ namespace UnityEngine
 	public class GameObject : Object
 	{
 		internal List<Component> components = new List<Component>();
-		internal bool keep, inScene = true;
+		internal bool keep;
 		public bool activeSelf { get; internal set; } = true;
 		public int layer;
 		public string tag = "Untagged";
@@ -62,7 +62,7 @@ namespace UnityEngine
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
 
-		static IEnumerable<GameObject> Live() { return Host.objects.Where(g => g.inScene && g.activeInHierarchy).ToList(); }
+		static IEnumerable<GameObject> Live() { return Host.objects.Where(g => g.activeInHierarchy).ToList(); }
 		public static GameObject Find(string name) { return Live().FirstOrDefault(g => g.name == name); }
 		public static GameObject FindGameObjectWithTag(string tag) { return Live().FirstOrDefault(g => g.tag == tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag) { return Live().Where(g => g.tag == tag).ToArray(); }

@@ -11,7 +11,7 @@ namespace UnityEngine
 		public bool enabled = true;
 		public bool isTrigger;
 		internal virtual bool Box(out Vector3 min, out Vector3 max) { min = max = Vector3.zero; return false; }
-		internal bool Live { get { return !destroyed && enabled && go.inScene && go.activeInHierarchy; } }
+		internal bool Live { get { return !destroyed && enabled && go.activeInHierarchy; } }
 	}
 
 	public class BoxCollider : Collider
@@ -45,7 +45,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal static IEnumerable<Collider> Live() { return Host.objects.Where(g => g.inScene && g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList(); }
+		internal static IEnumerable<Collider> Live() { return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList(); }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, -1); }
 		// Nearest box first; a box that holds the origin is skipped, a touched face counts.
