@@ -21,8 +21,6 @@ public static class Lab
 		for (int i = 0; i < frames && !done(); i++) Host.Step();
 	}
 
-	public static GameObject Prefab(GameObject g) { return Host.Prefab(g); }
-
 	public static GameObject Heart()
 	{
 		ItemHeart heart = World.Item<ItemHeart>(Item.ItemTypes.Heart, 0, 0);

@@ -45,7 +45,7 @@ public class SystemTests
 			Door door = World.Stage<Door>(3, 1, layer: 9);
 			door.switchs = new[] { sw };
 			door.autoClose = true;
-			door.secondDoor = Lab.Prefab(World.Stage<Door>(0, 0).gameObject);
+			door.secondDoor = Host.Prefab(World.Stage<Door>(0, 0).gameObject);
 			door.secondDoor.name = "SecondDoor";
 			Door inverse = World.Stage<Door>(3, 3, layer: 9);
 			inverse.name = "Inverse";

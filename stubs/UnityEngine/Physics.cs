@@ -45,7 +45,7 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		internal static IEnumerable<Collider> Live() { return Host.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList(); }
+		internal static List<Collider> Live() { return Host.objects.SelectMany(g => g.components.OfType<Collider>()).Where(c => c.Live).ToList(); }
 
 		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit) { return Raycast(origin, direction, out hit, Mathf.Infinity, -1); }
 		// Nearest box first; a box that holds the origin is skipped, a touched face counts.
@@ -92,7 +92,7 @@ namespace UnityEngine
 		internal static Dictionary<Tuple<Collider, Collider>, bool> Contacts()
 		{
 			var pairs = new Dictionary<Tuple<Collider, Collider>, bool>();
-			List<Collider> all = Live().ToList();
+			List<Collider> all = Live();
 			for (int i = 0; i < all.Count; i++)
 				for (int j = i + 1; j < all.Count; j++)
 				{
