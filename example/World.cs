@@ -154,12 +154,15 @@ public static class World
 			else if (m == 'P') Press(KeyCode.Escape, 1);
 			else if (char.IsLower(m))
 			{
-				// The arrow turns the hero to face the object, then Space acts on it.
+				// The arrow turns the hero to face the object, then Space, pressed while it is held,
+				// acts on it in the next physics step.
 				Host.held.Add(arrow);
 				Host.Step();
-				Host.held.Remove(arrow);
-				Press(KeyCode.Space, 1);
+				Host.held.Add(KeyCode.Space);
 				Host.Step();
+				Host.held.Remove(arrow);
+				Host.held.Remove(KeyCode.Space);
+				Host.Step(2);
 			}
 			else if (arrow != KeyCode.None)
 			{

@@ -55,6 +55,8 @@ public class CharControll : MonoBehaviour {
 	[HideInInspector] public bool controlEnable = true;
 	//터치로 화살표를 눌렀을 때 사용
 	public bool actionButton;
+	//Space를 누른 프레임을 다음 FixedUpdate까지 기억
+	private bool spaceDown;
 	
 	//캐릭터 애니메이션
 	private Animator animator;
@@ -98,6 +100,11 @@ public class CharControll : MonoBehaviour {
 		starkeyForCharacter.SetActive(isStarKey);
 	}
 	
+	void Update() {
+		if (Input.GetKeyDown(KeyCode.Space)) {
+			spaceDown = true;
+		}
+	}
 	//PC또는 터치 입력에 따라 이동
 	void FixedUpdate() {
 		//경보기
@@ -146,6 +153,7 @@ public class CharControll : MonoBehaviour {
 			}
 		}
 		Debug.DrawRay(characterMesh.position, characterMesh.forward * 1, Color.red);
+		spaceDown = false;
 	}
 	//Z축 레이어 설정
 	void SpriteDepth() {
@@ -236,7 +244,7 @@ public class CharControll : MonoBehaviour {
 		StageObject currentObject = hit.transform.GetComponent<StageObject>();		
 		if (currentObject != null) {
 			//움직임에 멈춤
-			if (Input.GetKeyDown(KeyCode.Space) || actionButton) {
+			if (spaceDown || actionButton) {
 				
 				// A block that is already moving ignores the action, but the press is still
 				// consumed.

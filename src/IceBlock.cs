@@ -35,9 +35,10 @@ public class IceBlock : StageObject {
 		}
 		
 		// If the obstacle is within 1, the block does not slide.
-		if((Vector3.Distance(transform.position, hit.transform.position)) <= 1)
+		if(hit.transform != null && (Vector3.Distance(transform.position, hit.transform.position)) <= 1)
 		{
 			movePower = Vector3.zero;
+			moving = false;
 		}
 	}
 }

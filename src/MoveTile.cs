@@ -27,7 +27,7 @@ public class MoveTile : MonoBehaviour {
 		if (moveNodes.Count != 0)
 						transform.position = moveNodes [0].position;
 
-		startPosition = moveNodes [0].position;
+		startPosition = transform.position;
 	}
 	
 	// Update is called once per frame
@@ -35,7 +35,7 @@ public class MoveTile : MonoBehaviour {
 		SpriteDepth ();
 		
 		if (!SwitchOnCounting ()) {
-						MoveNode (ThisNodeType);
+						if (moveNodes.Count > 1) MoveNode (ThisNodeType);
 				} else {
 						StopAction ();
 				}

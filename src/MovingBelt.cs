@@ -69,6 +69,15 @@ public class MovingBelt : SwitchAction {
 			}	
 		} else {
 			objectSpriteAnimator.speed = 0;
+			// 멈춘 벨트는 실어 나르던 것에 컨트롤을 돌려줌(다시 돌면 OnTriggerStay가 다시 실음)
+			if (collObject != null) {
+				collObject.GetComponent<StageObject>().controlEnable = true;
+				collObject = null;
+			}
+			if (collPlayer != null) {
+				collPlayer.GetComponent<CharControll>().controlEnable = true;
+				collPlayer = null;
+			}
 		}		
 	}
 
@@ -78,7 +87,8 @@ public class MovingBelt : SwitchAction {
 		CharControll charControl = null;
 		StageObject stageObj = null;
 
-		// Control is taken away while carried and given back only when the target cell is reached.
+		// Control is taken away while carried and given back when the target cell is reached or
+		// the belt stops.
 		if (coll.tag.Equals("Player")) {
 			charControl = coll.GetComponent<CharControll>();
 			charControl.controlEnable = false;

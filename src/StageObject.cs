@@ -50,7 +50,7 @@ public class StageObject : MonoBehaviour
 		
 		if(moving)											// 무빙 중이면
 		{
-			if(movePower == Vector3.zero)					// power값을 가진 것이 아니면(다른 오브젝트가 멈출 조건)
+			if(movePower == Vector3.zero && bombReady)		// 불붙은 폭탄이 power를 잃으면 멈춤((0,0,0)도 갈 수 있는 타일)
 			{
 				moving = false;								// 무빙 상태가 아니고
 				return;
@@ -110,7 +110,7 @@ public class StageObject : MonoBehaviour
 			}
 		}
 		
-		if((Vector3.Distance(transform.position, hit.transform.position)) <= 1)
+		if(hit.transform != null && (Vector3.Distance(transform.position, hit.transform.position)) <= 1)
 		{
 			movePower = Vector3.zero;
 		}
@@ -122,9 +122,9 @@ public class StageObject : MonoBehaviour
 		// 오브젝트가 있을 때
 		if(obj != null)
 		{	// 해당 오브젝트의 각도, x, z 위치 확인
-			// A push happens only when the pusher's y angle (truncated) is exactly 0, 90, 180 or
-			// 270 and it stands on the matching side. Otherwise moveDir keeps its previous value.
-			int angle = (int)obj.gameObject.transform.eulerAngles.y;
+			// A push happens only when the pusher's y angle (rounded) is 0, 90, 180 or 270 and it
+			// stands on the matching side. Otherwise moveDir keeps its previous value.
+			int angle = Mathf.RoundToInt(obj.gameObject.transform.eulerAngles.y) % 360;
 			float wallDirX = obj.gameObject.transform.position.x - stageObjectTransform.position.x;
 			float wallDirZ = obj.gameObject.transform.position.z - stageObjectTransform.position.z;
 		

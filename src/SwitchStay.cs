@@ -1,11 +1,21 @@
 using UnityEngine;
 
 /// <summary>
-/// Stays pressed only while a Player or StageObject is inside the trigger. Leaving releases it.
+/// Stays pressed only while a Player or StageObject is inside the trigger. The last one leaving
+/// releases it.
 /// </summary>
 public class SwitchStay : SwitchOnce {
-    void OnTriggerExit(Collider coll) {
+    private int inside;
+
+    protected override void OnTriggerEnter(Collider coll) {
         if (coll.tag.Equals ("Player") || coll.tag.Equals ("StageObject")) {
+            inside++;
+        }
+        base.OnTriggerEnter (coll);
+    }
+
+    void OnTriggerExit(Collider coll) {
+        if ((coll.tag.Equals ("Player") || coll.tag.Equals ("StageObject")) && --inside == 0) {
             ActSwtichOff (coll.gameObject);
         }
     }

@@ -12,7 +12,7 @@ public class TestMove : StageObject {
 
     /// <summary>
     /// The target is the cell just before the first hit. A hit at z 5 moving +z gives z 4. A hit
-    /// under 1 unit away leaves the block in place.
+    /// under 1 unit away leaves the block in place; with no hit it moves one cell.
     /// </summary>
     public override void MoveBlock() {
         RaycastHit tHit;
@@ -20,21 +20,21 @@ public class TestMove : StageObject {
             Debug.Log(tHit.transform.position);
         }
         movePower = base.transform.position + moveDir;
-        movePower = tHit.transform.position + (moveDir * -1.0f);
+        if (tHit.transform != null) movePower = tHit.transform.position + (moveDir * -1.0f);
         moving = true;
 
-        if (Vector3.Distance(base.transform.position, tHit.transform.position) < 1.0f) {
+        if (tHit.transform != null && Vector3.Distance(base.transform.position, tHit.transform.position) < 1.0f) {
             movePower = base.transform.position;
         }
     }
 
     /// <summary>
-    /// Pushes only when the pusher faces exactly 0, 90, 180 or 270 degrees from the opposite side.
+    /// Pushes only when the pusher faces 0, 90, 180 or 270 degrees (rounded) from the opposite side.
     /// Otherwise moveDir keeps its last value.
     /// </summary>
     public override void DetectDirection (Transform obj) {
         if (obj != null) {
-            int tAngle = (int)obj.transform.eulerAngles.y;
+            int tAngle = Mathf.RoundToInt(obj.transform.eulerAngles.y) % 360;
             float dx = obj.transform.position.x - stageObjectTransform.position.x;
             float dz = obj.transform.position.z - stageObjectTransform.position.z;
             if ((tAngle == 0) && (dz < 0)) {

@@ -31,7 +31,7 @@ public class Trap : StageObject {
         objectType = StageObjectType.TRAP;
         movePower = Vector3.zero;
         switchON = false;
-        switchCount = switchs.Length;
+        switchCount = System.Array.FindAll (switchs, sensor => sensor != null).Length;
         doorSprite = this.transform.Find ("Sprite");
         doorAnimator = doorSprite.GetComponent<Animator> ();
 

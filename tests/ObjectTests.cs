@@ -30,6 +30,59 @@ public class ObjectTests
 	}
 
 	[Fact]
+	public void PushTowardAGapInTheWallRaisesNoError()
+	{
+		Lab.Open(() =>
+		{
+			World.Stage<IceBlock>(3, 1, true);
+			World.Stage<MoveAbleBlock>(3, 2, true);
+			World.Stage<TestMove>(3, 3, true);
+		});
+		foreach (GameObject wall in GameObject.FindGameObjectsWithTag("StageObject"))
+			if (wall.transform.position.x == 8) wall.SetActive(false);
+		System.IO.TextWriter console = System.Console.Out;
+		System.IO.StringWriter log = new System.IO.StringWriter();
+		System.Console.SetOut(log);
+		World.Play("RrUrUrWW");
+		System.Console.SetOut(console);
+		Assert.DoesNotContain("Exception", log.ToString());
+		Assert.Equal(new Vector3(3, 0, 1), At("IceBlock"));
+		Assert.Equal(new Vector3(3, 0, 2), At("MoveAbleBlock"));
+		Assert.Equal(new Vector3(4, 0, 3), At("TestMove"));
+	}
+
+	[Fact]
+	public void PushReachesTheCellAtTheOrigin()
+	{
+		Lab.Open(() => { World.Stage<MoveAbleBlock>(1, 0, true); World.Obj("Outside", -1, 0); });
+		foreach (GameObject wall in GameObject.FindGameObjectsWithTag("StageObject"))
+			if (wall.GetComponent<Block>() && wall.transform.position.z == 0 && wall.transform.position.x >= 0 && wall.transform.position.x <= 2) wall.SetActive(false);
+		World.Play("RDlWW");
+		Assert.Equal(Vector3.zero, At("MoveAbleBlock"));
+	}
+
+	[Fact]
+	public void APusherTurnedSlightlyOffTheAxisStillPushes()
+	{
+		Lab.Open(() =>
+		{
+			World.Stage<MoveAbleBlock>(2, 1, true);
+			World.Stage<TestMove>(2, 2, true);
+			World.Stage<MoveAbleBlock>(1, 2, true).name = "Above";
+		});
+		Transform mesh = World.Hero.transform.Find("Mesh");
+		mesh.rotation = Quaternion.Euler(0, 89.9f, 0);
+		Lab.Get<MoveAbleBlock>("MoveAbleBlock").StageObjectMove(mesh);
+		Lab.Get<TestMove>("TestMove").StageObjectMove(mesh);
+		mesh.rotation = Quaternion.Euler(0, -0.1f, 0);
+		Lab.Get<MoveAbleBlock>("Above").StageObjectMove(mesh);
+		Lab.Until(() => !Lab.Get<TestMove>("TestMove").moving);
+		Assert.Equal(new Vector3(3, 0, 1), At("MoveAbleBlock"));
+		Assert.Equal(new Vector3(7, 0, 2), At("TestMove"));
+		Assert.Equal(new Vector3(1, 0, 3), At("Above"));
+	}
+
+	[Fact]
 	public void IceSlidesToTheNearestObstacleAndKillsAMonsterOnTheWay()
 	{
 		Monster monster = null;

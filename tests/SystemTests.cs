@@ -253,6 +253,27 @@ public class SystemTests
 		Assert.Equal(0, Lab.Anim(GameObject.Find("Belt5").transform).speed);
 	}
 
+	[Fact]
+	public void StoppedBeltGivesTheHeroBackControlAndRunningAgainCarriesHimOn()
+	{
+		SwitchOnce sw = null;
+		Lab.Open(() =>
+		{
+			sw = Lab.Switch<SwitchOnce>(7, 4);
+			Belt(2, 1, MovingBelt.MoveDirection.Right).switchs = new[] { sw.gameObject };
+		});
+		CharControll hero = World.Hero;
+		Host.held.Add(KeyCode.RightArrow);
+		Lab.Until(() => !hero.controlEnable);
+		Host.held.Clear();
+		sw.isSwitchOn = true;
+		Host.Step(2);
+		Assert.True(hero.controlEnable);
+		sw.isSwitchOn = false;
+		Lab.Until(() => hero.transform.position.x == 3);
+		Assert.Equal(new Vector3(3, 0, 1), hero.transform.position);
+	}
+
 	static MovingBelt Belt(float x, float z, MovingBelt.MoveDirection direction)
 	{
 		MovingBelt belt = World.Obj("Belt" + x, x, z, layer: 11, trigger: true).AddComponent<MovingBelt>();
