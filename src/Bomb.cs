@@ -48,8 +48,8 @@ public class Bomb : StageObject {
 		// The bomb moves to layer 11 before the linecasts, which mask layer 11 out, so it never
 		// hits itself.
 		gameObject.layer = 11;
-		int posX = (int)Mathf.RoundToInt(this.transform.position.x);	// 오브젝트의 정수 위치 담기
-		int posZ = (int)Mathf.RoundToInt(this.transform.position.z);
+		int posX = Mathf.RoundToInt(this.transform.position.x);	// 오브젝트의 정수 위치 담기
+		int posZ = Mathf.RoundToInt(this.transform.position.z);
 		// Covers x and z from pos-1 to pos+1, e.g. posX 4 gives 3, 4, 5: nine cells in all.
 		for(int i = posX - 1; i < posX + 2; i++)						// posX를 중심으로 좌우로 한칸
 			for(int j= posZ - 1; j < posZ + 2; j++)						// posZ를 중심으로 위아래로 한칸
@@ -61,7 +61,7 @@ public class Bomb : StageObject {
 				Vector3 rayTarget = new Vector3(i, 0.5f, j);
 				RaycastHit hit;
 				// 3 * 3 범위의 ray를 쏨
-				if(Physics.Linecast(rayOrigin, rayTarget, out hit, ~(1 << 11))&& hit.transform.tag.Equals("StageObject"))
+				if(Physics.Linecast(rayOrigin, rayTarget, out hit, ~(int)myLayerMask)&& hit.transform.tag.Equals("StageObject"))
 				{	
 					StageObject stageObject =  hit.transform.GetComponent<StageObject>();
 					switch(stageObject.objectType)

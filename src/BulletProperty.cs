@@ -72,7 +72,7 @@ public class BulletProperty : MonoBehaviour {
 	// 나와 닿은 물건을 파괴
 	void DestroyBullet()
 	{
-		GameObject hit = (GameObject)Instantiate (hitEffect, transform.position, Quaternion.identity); 
+		Instantiate (hitEffect, transform.position, Quaternion.identity); 
 		Destroy(this.gameObject);
 	}
 	
