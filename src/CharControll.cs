@@ -19,7 +19,7 @@ public class CharControll : MonoBehaviour {
 	//대리 이동판이 항상 아래에 붙어서 이동합니다
 	private Transform characterSprite;
 	//Dummy_Item 위치에 아이템이 붙어다닙니다
-	private Transform dummyItme;
+	private Transform dummyItem;
 	//이동 할 타겟 위치
 	private Vector3 moveTarget;
 	//보고있는 방향(항상 음수)
@@ -72,7 +72,7 @@ public class CharControll : MonoBehaviour {
 		
 		characterMesh = transform.Find("Mesh");
 		characterSprite = transform.Find("Player");
-		dummyItme = transform.Find("Dummy_Item");		
+		dummyItem = transform.Find("Dummy_Item");		
 		animator = characterSprite.GetComponent<Animator>();
 		// The walk effect is created once, placed at ground height 0.2 behind the hero and
 		// parented to the sprite, then only switched on and off.

@@ -50,7 +50,7 @@ public class SwitchOnce : MonoBehaviour {
 
     }
 
-    protected virtual void ActSwtichOff(GameObject go) {
+    protected virtual void ActSwitchOff(GameObject go) {
         if (isSwitchOn) {
             audio.Play ();
             isSwitchOn = false;

@@ -16,7 +16,7 @@ public class SwitchStay : SwitchOnce {
 
     void OnTriggerExit(Collider coll) {
         if ((coll.tag.Equals ("Player") || coll.tag.Equals ("StageObject")) && --inside == 0) {
-            ActSwtichOff (coll.gameObject);
+            ActSwitchOff (coll.gameObject);
         }
     }
 
@@ -32,7 +32,7 @@ public class SwitchStay : SwitchOnce {
     /// <summary>
     /// Releasing moves the sprite back to the Object sorting layer.
     /// </summary>
-    protected override void ActSwtichOff(GameObject go) {
+    protected override void ActSwitchOff(GameObject go) {
         if (isSwitchOn) {
             audio.Play ();
             isSwitchOn = false;
