@@ -86,12 +86,12 @@ public class CharControll : MonoBehaviour {
 		// Codes 3 to 8 map to torch, gold key, box, heart key, moon key and star key. Any other
 		// code, such as 0, clears every flag and hides every held prop.
 		charInven = gotItem;
-		isFire     = gotItem == 3 ? true : false;
-		isGoldKey = gotItem == 4 ? true : false;
-		isBox      = gotItem == 5 ? true : false;
-		isHeartKey = gotItem == 6 ? true : false;					
-		isMoonKey = gotItem == 7 ? true : false;
-		isStarKey   = gotItem == 8 ? true : false;
+		isFire     = gotItem == (int)Item.ItemTypes.Torch ? true : false;
+		isGoldKey = gotItem == (int)Item.ItemTypes.GoldKey ? true : false;
+		isBox      = gotItem == (int)Item.ItemTypes.Box ? true : false;
+		isHeartKey = gotItem == (int)Item.ItemTypes.HeartKey ? true : false;					
+		isMoonKey = gotItem == (int)Item.ItemTypes.MoonKey ? true : false;
+		isStarKey   = gotItem == (int)Item.ItemTypes.StarKey ? true : false;
 		torchForCharacter.SetActive(isFire);
 		goldkeyForCharacter.SetActive(isGoldKey);
 		boxForCharacter.SetActive(isBox);
@@ -401,22 +401,22 @@ public class CharControll : MonoBehaviour {
 	/// </summary>
 	public void DropInvenItem(int num, Vector3 pos) {
 		switch (num) {
-		case 3:
+		case (int)Item.ItemTypes.Torch:
 			Instantiate(Resources.Load("Background/Item/Torch"), pos, Quaternion.identity);
 			break;
-		case 4:
+		case (int)Item.ItemTypes.GoldKey:
 			Instantiate(Resources.Load("Background/Item/GoldKey"), pos, Quaternion.identity);
 			break;
-		case 5:
+		case (int)Item.ItemTypes.Box:
 			Instantiate(Resources.Load("Background/Item/Box"), pos, Quaternion.identity);
 			break;
-		case 6:
+		case (int)Item.ItemTypes.HeartKey:
 			Instantiate(Resources.Load("Background/Item/HeartKey"), pos, Quaternion.identity);
 			break;
-		case 7:
+		case (int)Item.ItemTypes.MoonKey:
 			Instantiate(Resources.Load("Background/Item/MoonKey"), pos, Quaternion.identity);
 			break;
-		case 8:
+		case (int)Item.ItemTypes.StarKey:
 			Instantiate(Resources.Load("Background/Item/StarKey"), pos, Quaternion.identity);
 			break;
 		}
